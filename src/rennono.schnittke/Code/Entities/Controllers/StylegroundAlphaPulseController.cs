@@ -1,7 +1,6 @@
 using Celeste.Mod.Entities;
 using Microsoft.Xna.Framework;
 using Monocle;
-using static Celeste.Parallax;
 
 namespace Celeste.Mod.Schnittke;
 
