@@ -72,7 +72,7 @@ public class SpotlightWipe(Scene scene, bool wipeIn, Action onComplete = null) {
     public IEnumerator Wait() { yield return 0.5f + EndTimer; onComplete?.Invoke(); }
 }
 
-public abstract class CutsceneEntity(bool fadeInOnSkip = true, bool endingChapterAfter = false) : Entity {
+public abstract class CutsceneEntity(bool endOnLeave = true, bool destroyAtEnd = false) : Entity {
     public bool WasSkipped;
     public abstract void OnBegin(Level level);
     public abstract void OnEnd(Level level);
